@@ -41,6 +41,8 @@ public class GameplaySave : GameplayManagerBase
         }
 
         Load();
+        // The first level is always open, so a new player sees it playable on the map.
+        levels[0].Unlock();
 
         // Unlocks are only in memory here; nothing is saved until a later change calls Save.
         if (TestMode == true)

@@ -1,4 +1,4 @@
-using EUtils;
+using static EUtils;
 
 using System.Collections;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-using EUtils;
+using static EUtils;
 
 using UnityEngine;
 

@@ -118,7 +118,7 @@ public class Gameplay_Brick : Gameplay_PoolObject, BallInteractionObject, RowObj
             int index = row.GetIndexOf(this);
             row.EmptyObject(this);
 
-            if (bombType != SquareBrickBombType.None)
+            if (bombType != SquareBrickBombType.NONE)
             {
                 Gameplay_Bomb gameplay_Bomb = GameplayManager.Instance.Pool.GetPoolObject<Gameplay_Bomb>(PoolObject.Bomb);
                 gameplay_Bomb.ShowBomb(transform.position, bombType);

@@ -368,6 +368,7 @@ public class UISystem : SingletonSystem<UISystem>
     private Popup lookingForCallback;
     public static void PopupCloseCallback(Popup popup)
     {
+        Instance._PopupCloseCallback(popup);
     }
     /// <summary>
     /// Re-shows the current popup only when the closed popup is the one awaited.

@@ -1,0 +1,5 @@
+public enum BannerMode
+{
+    TOP,
+    BOTTOM
+}

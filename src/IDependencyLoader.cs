@@ -1,0 +1,4 @@
+public interface IDependencyLoader
+{
+    void Load();
+}

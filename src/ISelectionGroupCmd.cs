@@ -1,0 +1,7 @@
+/// <summary>
+/// What a selection element tells the group it belongs to.
+/// </summary>
+public interface ISelectionGroupCmd
+{
+    void OnClickElement(SelectionElement element);
+}

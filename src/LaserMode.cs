@@ -1,0 +1,6 @@
+public enum LaserMode
+{
+    HORIZONTAL,
+    VERTICAL,
+    BOTH
+}

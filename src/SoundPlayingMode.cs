@@ -1,0 +1,5 @@
+public enum SoundPlayingMode
+{
+    OneShot,
+    Looping
+}

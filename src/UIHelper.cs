@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Base of the helpers UISystem registers and hands out by type.
+/// </summary>
+public class UIHelper : MonoBehaviour
+{
+}
