@@ -43,6 +43,8 @@ public static class Program
                 Run(words[0], words.Length > 1 ? words[1].Trim() : string.Empty);
             }
         }
+        // The Unity player writes the preferences when it quits.
+        PlayerPrefs.Save();
         return 0;
     }
 
@@ -124,7 +126,10 @@ public static class Program
             return;
         }
         bool seen = false;
-        foreach (Button button in Active<Button>())
+        List<Button> buttons = Active<Button>();
+        // The last one drawn is on top.
+        buttons.Reverse();
+        foreach (Button button in buttons)
         {
             if (button.enabled && (button.name == label || HasText(button.transform, label)))
             {
@@ -300,7 +305,7 @@ public static class Program
         string text = Text(go);
         if (text != null)
         {
-            screen.Append(" \"").Append(text).Append('"');
+            screen.Append(" \"").Append(text.Replace("\n", "\\n")).Append('"');
         }
         SpriteRenderer spriteRenderer = go.GetComponent<SpriteRenderer>();
         Image image = go.GetComponent<Image>();
