@@ -5,8 +5,6 @@ namespace GoogleMobileAds.Api
 {
     public class Reward : EventArgs
     {
-        public string Type;
-        public double Amount;
     }
 
     public enum PurchaseResolutionType

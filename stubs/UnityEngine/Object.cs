@@ -55,11 +55,6 @@ namespace UnityEngine
             return base.GetHashCode();
         }
 
-        public override string ToString()
-        {
-            return name;
-        }
-
         public static T Instantiate<T>(T original) where T : Object
         {
             return EngineLoop.Instantiate(original, null);
@@ -105,7 +100,6 @@ namespace UnityEngine
         bool active = true;
 
         public int layer;
-        public string tag = "Untagged";
 
         public Transform transform { get; private set; }
 
@@ -141,11 +135,6 @@ namespace UnityEngine
         public bool activeInHierarchy
         {
             get { return active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
-        }
-
-        public GameObject gameObject
-        {
-            get { return this; }
         }
 
         public void SetActive(bool value)
@@ -280,7 +269,6 @@ namespace UnityEngine
         public Transform parent
         {
             get { return parentTransform; }
-            set { SetParent(value); }
         }
 
         public Transform root

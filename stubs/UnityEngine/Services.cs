@@ -156,11 +156,6 @@ namespace UnityEngine
             Application.Log(message == null ? "Null" : message.ToString(), string.Empty, LogType.Log);
         }
 
-        public static void LogWarning(object message)
-        {
-            Application.Log(message == null ? "Null" : message.ToString(), string.Empty, LogType.Warning);
-        }
-
         public static void LogError(object message)
         {
             Application.Log(message == null ? "Null" : message.ToString(), Environment.StackTrace, LogType.Error);
@@ -376,10 +371,6 @@ namespace UnityEngine
 
     public class AsyncOperation
     {
-        public bool isDone
-        {
-            get { return true; }
-        }
     }
 
     public sealed class WaitForEndOfFrame
