@@ -51,6 +51,7 @@ public class GameJobTests
         Assert.Contains("Bomb sprite=bomb_h (-2.00, 3.56", end);
         Assert.DoesNotContain("Brick_Square(Clone) (0.00,", end);
         Assert.DoesNotContain("item_laser_v", end);
+        Assert.Single(end.Split('\n'), l => l.StartsWith("Ball(Clone)"));
         Assert.Contains("Ball(Clone) (0.00, -5.50", end);
     }
 

@@ -151,6 +151,25 @@ public class InGameTests
     }
 
     [Fact]
+    public void ThePlusItemAddsABallAndThePushItemSendsTheBallUp()
+    {
+        PlaySavedBoard(((int)PoolObject.Item_Ball_Plus).ToString());
+        int balls = GameplayManager.Instance.ballSpawnCount;
+        Gameplay_Ball ball = GameplayManager.Instance.Pool.GetPoolObject<Gameplay_Ball>(PoolObject.Ball);
+        ((Gameplay_Item)Rows()[1].Objects[4]).DoInteract(ball);
+        Assert.Equal(balls + 1, GameplayManager.Instance.ballSpawnCount);
+        Assert.Null(Rows()[1].Objects[4]);
+
+        PlaySavedBoard(((int)PoolObject.Item_Ball_Jump).ToString());
+        Rigidbody2D body = ball.GetComponent<Rigidbody2D>();
+        body.velocity = new Vector2(0, -5);
+        ((Gameplay_Item)Rows()[1].Objects[4]).DoInteract(ball);
+        Assert.True(body.velocity.y >= body.velocity.magnitude * 0.7f);
+        Assert.Equal(5f, body.velocity.magnitude, 3);
+        Assert.NotNull(Rows()[1].Objects[4]);
+    }
+
+    [Fact]
     public void StarsComeFromTheScoreAgainstTheMapTarget()
     {
         Start();
