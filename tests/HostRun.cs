@@ -13,12 +13,17 @@ using Xunit;
 /// </summary>
 public class HostRun
 {
-    public readonly string PrefsFile = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".txt");
+    public readonly string PrefsFile = NewPrefsFile();
+
+    static string NewPrefsFile()
+    {
+        return Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".txt");
+    }
 
     [ModuleInitializer]
     internal static void InProcessPrefs()
     {
-        Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".txt"));
+        Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", NewPrefsFile());
     }
 
     /// <summary>
