@@ -108,14 +108,15 @@ public class GameJobTests
     [Fact]
     public void ContinuesRunOutAfterMaxContinueTime()
     {
-        string output = new HostRun().Unlocked(2).Run(Started + Lose + "wait 13; show; press Retry; wait 2.5; "
+        string output = new HostRun().Unlocked(2).Run(Started + Lose + "wait 13; show; press Retry; wait 2.5; show; "
             + Lose + "wait 0.5; press Watch video; wait 2; " + Lose + "wait 0.5; press Watch video; wait 2; " + Lose + "wait 0.5; show");
         Assert.Empty(HostRun.Refusals(output));
         string[] screens = output.Split("> show");
 
         Assert.NotNull(HostRun.Line(screens[1], "Fail"));
-        Assert.Null(HostRun.Line(screens[2], "PopupContinue"));
-        Assert.NotNull(HostRun.Line(screens[2], "Fail"));
+        Assert.Equal(13, HostRun.Bricks(screens[2]));
+        Assert.Null(HostRun.Line(screens[3], "PopupContinue"));
+        Assert.NotNull(HostRun.Line(screens[3], "Fail"));
     }
 
     [Fact]
@@ -133,6 +134,7 @@ public class GameJobTests
         Assert.Contains("time scale 1", screens[2]);
         Assert.Null(HostRun.Line(screens[2], "PopupPause"));
         Assert.Contains("Stage \"1\"", screens[3]);
+        Assert.Equal(1, HostRun.Bricks(screens[3]));
         Assert.Null(HostRun.Line(screens[3], "PopupPause"));
         Assert.NotNull(HostRun.Line(screens[4], "PanelSelectLevel"));
         Assert.Null(HostRun.Line(screens[4], "PanelGameplay"));
@@ -142,7 +144,7 @@ public class GameJobTests
     public void LevelMapLaysOutLevelsScrollsPlaysAndBackQuits()
     {
         string output = new HostRun().Run(WinLevel1 + "press Levels; wait 0.5; show; press 3; scroll 300; wait 1; show; "
-            + "scroll -300; wait 1; press 2; wait 2.5; show; press Pause; wait 0.5; press Levels; wait 0.5; key Escape; show");
+            + "scroll -300; wait 1; press 2; wait 2.5; press Pause; wait 0.5; press Levels; wait 0.5; press 2; wait 2.5; show; press Pause; wait 0.5; press Levels; wait 0.5; key Escape; show");
         string[] screens = output.Split("> show");
 
         string map = screens[1];
@@ -156,6 +158,7 @@ public class GameJobTests
         Assert.DoesNotContain("Level \"1\"", screens[2]);
         Assert.Contains("Level \"11\"", screens[2]);
         Assert.Contains("Stage \"2\"", screens[3]);
+        Assert.Equal(13, HostRun.Bricks(screens[3]));
         Assert.Equal(4, screens.Length);
     }
 

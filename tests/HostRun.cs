@@ -73,6 +73,14 @@ public class HostRun
     }
 
     /// <summary>
+    /// How many bricks the screen shows.
+    /// </summary>
+    public static int Bricks(string screen)
+    {
+        return screen.Split('\n').Count(l => l.TrimStart().StartsWith("Brick_", StringComparison.Ordinal));
+    }
+
+    /// <summary>
     /// The line of the first object of that name on the screen, or null.
     /// </summary>
     public static string Line(string screen, string name)
