@@ -352,5 +352,12 @@ public class LibraryTests
         save.level = 6;
         map.LoadMap();
         Assert.Equal(660, map.mapScore);
+
+        for (save.level = 1; save.level <= Scenes.LevelCount; save.level++)
+        {
+            map.LoadMap();
+            Assert.True(map.map.maxLayer > 0);
+            Assert.True(map.GetStartingBallCount() > 0);
+        }
     }
 }
