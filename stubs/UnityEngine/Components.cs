@@ -72,16 +72,14 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// Play records the state; every clip is blank, so a state lasts 0 seconds.
+    /// Every clip is blank, so a state lasts 0 seconds.
     /// </summary>
     public class Animator : Behaviour
     {
         public float speed = 1f;
-        public string currentState;
 
         public void Play(string stateName)
         {
-            currentState = stateName;
         }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)

@@ -103,10 +103,6 @@ namespace UnityEngine
 
         public Transform transform { get; private set; }
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
         /// <summary>
         /// A RectTransform among the types makes it the object's transform, as in Unity.
         /// </summary>

@@ -65,7 +65,6 @@ namespace UnityEngine
     {
         public Collider2D collider;
         public Vector2 centroid;
-        public Vector2 point;
         public Vector2 normal;
     }
 
@@ -189,7 +188,6 @@ namespace UnityEngine
                     best.collider = c;
                     best.centroid = origin + dir * t;
                     best.normal = normal;
-                    best.point = best.centroid - normal * radius;
                 }
             }
             return best;

@@ -7,6 +7,7 @@ using System.Reflection;
 using System.Text;
 using System.Text.Json;
 using System.Text.Json.Serialization.Metadata;
+using System.Text.RegularExpressions;
 
 namespace UnityEngine
 {
@@ -194,7 +195,7 @@ namespace UnityEngine
                             string[] parts = line.Split('\t', 3);
                             if (parts.Length == 3)
                             {
-                                string text = parts[2].Replace("\\n", "\n").Replace("\\\\", "\\");
+                                string text = Regex.Replace(parts[2], @"\\(.)", escape => escape.Groups[1].Value == "n" ? "\n" : escape.Groups[1].Value);
                                 values[parts[1]] = parts[0] == "i" ? int.Parse(text) : text;
                             }
                         }
