@@ -144,7 +144,8 @@ public class GameJobTests
     public void LevelMapLaysOutLevelsScrollsPlaysAndBackQuits()
     {
         string output = new HostRun().Run(WinLevel1 + "press Levels; wait 0.5; show; press 3; scroll 300; wait 1; show; "
-            + "scroll -300; wait 1; press 2; wait 2.5; press Pause; wait 0.5; press Levels; wait 0.5; press 2; wait 2.5; show; press Pause; wait 0.5; press Levels; wait 0.5; key Escape; show");
+            + "scroll -300; wait 1; press 2; wait 2.5; press Pause; wait 0.5; press Levels; wait 0.5; press 2; wait 2.5; show; "
+            + "press Pause; wait 0.5; press Levels; wait 0.5; key Escape; show");
         string[] screens = output.Split("> show");
 
         string map = screens[1];
