@@ -454,10 +454,10 @@ public class GameplayManager : SingletonMono<GameplayManager>
 
         while (true)
         {
-            if (currentSpeed > 0)
+            if (Time.timeScale > 0)
             {
                 // Unscaled time keeps ticks in real seconds even as timeScale rises. Pausing
-                // (timeScale 0) does not stop the timer, only the currentSpeed > 0 check can.
+                // (timeScale 0) stops the timer, so no tick resumes the game behind the pause.
                 timer -= Time.unscaledDeltaTime;
 
                 if (timer < 0)

@@ -496,11 +496,11 @@ public class GameplayObjectSpawner : GameplayManagerBase
             return;
         }
         waitBallCount--;
-        // Fires when the last ball in flight is counted. Balls counted after this can drive the
-        // count below zero and call StartNewRound again.
+        // Fires when the last ball in flight is counted. The counter closes, so balls counted
+        // after this cannot call StartNewRound again.
         if (waitBallCount <= 0)
         {
-
+            isWaitingBall = false;
             root.StartNewRound();
         }
     }

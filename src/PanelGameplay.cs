@@ -110,6 +110,7 @@ public class PanelGameplay : Panel
             pos = globalUI.InverseTransformPoint(pos);
             root_topUI.localPosition = pos;
             //=================
+            pos = Vector3.zero;
             pos.z = worldAnchor_botUI.position.z;
             pos += offset;
 

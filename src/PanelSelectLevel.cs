@@ -252,10 +252,10 @@ public class PanelSelectLevel : Panel
         float newTarget = Mathf.Lerp(currentTarget, savedTarget, lerp);
         float fastTarget = Mathf.Lerp(currentTarget, savedTarget, fastLerp);
 
-        // The map is only relaid out while the eased position's magnitude exceeds minDist.
-        if (Mathf.Abs(newTarget) > minDist)
+        // The map is only relaid out until it reaches the target; within minDist it snaps there.
+        if (currentTarget != savedTarget)
         {
-            currentTarget = newTarget;
+            currentTarget = Mathf.Abs(newTarget - savedTarget) > minDist ? newTarget : savedTarget;
             UpdateLevelsAtPointer(currentTarget);
         }
     }

@@ -73,8 +73,8 @@ public class SingletonSystem<T> : MonoBehaviour, ISystem where T : MonoBehaviour
 
     protected virtual void OnDestroy()
     {
-        // Copies destroyed in Awake also clear this, even when they were not the registered
-        // instance.
-        instance = null;
+        // Only the registered instance frees the slot; copies destroyed in Awake leave it.
+        if (instance == this)
+            instance = null;
     }
 }

@@ -13,8 +13,10 @@ public class SoundBG : MonoBehaviour
 
     public void PlayBackgroundSound(string soundName, float volume = 0.9f)
     {
-        // An unknown name yields a null clip, and SetClip throws on it.
-        soundInstance.SetClip(soundDictionary.GetClip(soundName), SoundPlayingMode.Looping, volume);
+        // An unknown name yields a null clip and plays nothing, as in SoundEffect.
+        AudioClip clip = soundDictionary.GetClip(soundName);
+        if (clip != null)
+            soundInstance.SetClip(clip, SoundPlayingMode.Looping, volume);
     }
 
     public void Init(SoundDictionary soundDictionary, SoundInstanceFactory factory)

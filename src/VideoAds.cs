@@ -54,12 +54,14 @@ public class VideoAds : BaseThirdParty
     public void ShowVideo(string zoneId, OnAction<bool> callback )
     {
         this.callback = callback;
-        // When no ad is ready, the callback is stored but never invoked.
+        // When no ad is ready, the callback hears at once that nothing was watched.
         if (Advertisement.isSupported && Advertisement.IsReady())
         {
             ShowOptions options = new ShowOptions { resultCallback = HandleResultCallback };
             Advertisement.Show(zoneId, options);
         }
+        else
+            HandleResultCallback(ShowResult.Failed);
     }
 
     public override void Init()

@@ -59,16 +59,18 @@ public class GameJobTests
     public void SpeedRisesWhileBallsFlyTogglesAndSkipEndsTheRound()
     {
         string output = new HostRun().Run(Started + "press Skip; press Speed; show; "
-            + "touch 0 0; move 4 1; release; wait 1.2; show; press Skip; wait 1; show");
+            + "touch 0 0; move 4 1; release; wait 1.2; show; press Pause; wait 1.5; show; key Escape; wait 0.5; "
+            + "press Skip; wait 1; show");
         string[] screens = output.Split("> show");
 
         Assert.Equal(new[] { "press Skip: nothing happens, the button is not interactable" }, HostRun.Refusals(output));
         Assert.Contains("time scale 2", screens[1]);
         Assert.Contains("Speed sprite=speed_fast", screens[1]);
         Assert.Contains("time scale 1.25", screens[2]);
-        Assert.Contains("time scale 1", screens[3]);
-        Assert.Contains("Skip [button off]", screens[3]);
-        Assert.Single(screens[3].Split('\n'), l => l.StartsWith("Ball(Clone)"));
+        Assert.Contains("time scale 0", screens[3]);
+        Assert.Contains("time scale 1", screens[4]);
+        Assert.Contains("Skip [button off]", screens[4]);
+        Assert.Single(screens[4].Split('\n'), l => l.StartsWith("Ball(Clone)"));
     }
 
     [Fact]
@@ -144,7 +146,7 @@ public class GameJobTests
     public void LevelMapLaysOutLevelsScrollsPlaysAndBackQuits()
     {
         string output = new HostRun().Run(WinLevel1 + "press Levels; wait 0.5; show; press 3; scroll 300; wait 1; show; "
-            + "scroll -300; wait 1; press 2; wait 2.5; press Pause; wait 0.5; press Levels; wait 0.5; press 2; wait 2.5; show; "
+            + "scroll -300; wait 1; show; press 2; wait 2.5; press Pause; wait 0.5; press Levels; wait 0.5; press 2; wait 2.5; show; "
             + "press Pause; wait 0.5; press Levels; wait 0.5; key Escape; show");
         string[] screens = output.Split("> show");
 
@@ -158,9 +160,10 @@ public class GameJobTests
         Assert.Equal(new[] { "press 3: nothing happens, the button is not interactable" }, HostRun.Refusals(output));
         Assert.DoesNotContain("Level \"1\"", screens[2]);
         Assert.Contains("Level \"11\"", screens[2]);
-        Assert.Contains("Stage \"2\"", screens[3]);
-        Assert.Equal(13, HostRun.Bricks(screens[3]));
-        Assert.Equal(4, screens.Length);
+        Assert.Contains("Level \"6\" (300.00, -150.00", screens[3]);
+        Assert.Contains("Stage \"2\"", screens[4]);
+        Assert.Equal(13, HostRun.Bricks(screens[4]));
+        Assert.Equal(5, screens.Length);
     }
 
     [Fact]

@@ -70,6 +70,7 @@ public class InGameTests
         Assert.Empty(Playing("laser"));
 
         UISystem.OpenPanel<PanelMain>();
+        SoundSystem.soundBGs.PlayBackgroundSound("no such clip");
         Assert.Single(Playing("title"));
         SoundSystem.soundBGs.Toggle();
         Assert.True(SoundSystem.soundBGs.isMute);
@@ -167,6 +168,20 @@ public class InGameTests
         Assert.True(body.velocity.y >= body.velocity.magnitude * 0.7f);
         Assert.Equal(5f, body.velocity.magnitude, 3);
         Assert.NotNull(Rows()[1].Objects[4]);
+    }
+
+    [Fact]
+    public void ABallCountedAfterTheRoundEndedStartsNoSecondRound()
+    {
+        PlaySavedBoard("2,0,5,5,0");
+        GameplayManager.Instance.Shoot(new Vector3(1, 1, 0));
+        Frames(8);
+        float bottom = Rows().Last().transform.position.y;
+
+        GameplayManager.Instance.ObjectSpawner.ReduceWaitBall();
+        Frames(1);
+
+        Assert.Equal(bottom, Rows().Last().transform.position.y);
     }
 
     [Fact]
@@ -294,11 +309,16 @@ public class InGameTests
         Vector3 camera = Scenes.GameplayCamera.transform.position;
         Vector3 top = panel.transform.GetChild(0).GetChild(0).localPosition;
         Vector3 bottom = panel.transform.GetChild(0).GetChild(1).localPosition;
+        Scenes.Set(panel, "offset", new Vector3(1, 0, 0));
+        GameplayManager.Instance.RefreshBannerMode(BannerMode.BOTTOM);
+        Vector3 offsetBottom = panel.transform.GetChild(0).GetChild(1).localPosition;
+        Scenes.Set(panel, "offset", Vector3.zero);
         GameplayManager.Instance.RefreshBannerMode(BannerMode.BOTTOM);
 
         Assert.Equal(0.8f, camera.y, 3);
         Assert.Equal(6.85f, top.y, 3);
         Assert.Equal(-8.3f, bottom.y, 3);
+        Assert.Equal(1f, offsetBottom.x, 3);
     }
 
     [Fact]

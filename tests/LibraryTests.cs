@@ -313,8 +313,11 @@ public class LibraryTests
     public void AdAndPurchaseWrappersHandOnTheServicesResults()
     {
         VideoAds ads = Make<VideoAds>("Ads");
-        ads.Setup();
         bool? rewarded = null;
+        typeof(UnityEngine.Advertisements.Advertisement).GetProperty("isSupported").SetValue(null, false);
+        ads.ShowVideo(string.Empty, result => rewarded = result);
+        Assert.False(rewarded);
+        ads.Setup();
         ads.ShowVideo(string.Empty, result => rewarded = result);
         Assert.True(ads.IsAvailable());
         Assert.True(rewarded);
@@ -328,6 +331,23 @@ public class LibraryTests
     }
 
     #endregion
+
+    class SampleSystem : SingletonSystem<SampleSystem>
+    {
+    }
+
+    [Fact]
+    public void ASystemCopyDestroysItselfAndLeavesTheFirstRegistered()
+    {
+        SampleSystem first = Make<SampleSystem>("First");
+        Make<SampleSystem>("Copy");
+        EngineLoop.RunFrame(1f / 60f);
+        SampleSystem later = Make<SampleSystem>("Later");
+        EngineLoop.RunFrame(1f / 60f);
+
+        Assert.True(later == null);
+        Assert.Same(first, SampleSystem.Instance);
+    }
 
     [Fact]
     public void MapsReadRowsFromTheFileEndAndSetTheTargetScore()
