@@ -432,6 +432,7 @@ public class GameplayManager : SingletonMono<GameplayManager>
     public void StartNewRound()
     {
         currentHighestScore = rowManage.GetCurrentHighestScore();
+        currentSpeed = baseSpeed;
         Time.timeScale = baseSpeed;
  
         UISystem.GetPanel<PanelGameplay>().SetButtonSkip(false);
@@ -616,7 +617,7 @@ public class GameplayManager : SingletonMono<GameplayManager>
         else
         {
             line.enabled = true;
-            // Resumes at the last speed set through ModifySpeed or SpeedLoop.
+            // Resumes at the last speed set through ModifySpeed, SpeedLoop or StartNewRound.
             Time.timeScale = currentSpeed;
         }
     }

@@ -384,10 +384,10 @@ public class GameplayRowManage : GameplayManagerBase
         //Move to the previous position
         float timer = 0f;
         float lerp = 0f;
-        // The loop stops before lerp reaches 1 and never sets the final position itself.
-        while (timer < rowMoveTime)
+        // The last pass runs with lerp 1, so the rows end exactly on their new slot positions.
+        while (lerp < 1f)
         {
-            lerp = timer / rowMoveTime;
+            lerp = Mathf.Clamp01(timer / rowMoveTime);
             for(int i=0;i < rowInfos.Length; i++)
             {
                 if (rowInfos[i].HasRow())
@@ -412,9 +412,10 @@ public class GameplayRowManage : GameplayManagerBase
         //Clear the last row
         if (rowInfos[rowInfos.Length - 1].HasRow())
         {
-            // Items in the last slot are cleared before the row falls off the end in the shift
-            // below.
+            // Items in the last slot are cleared and the row goes back to its pool before it
+            // falls off the end in the shift below.
             rowInfos[rowInfos.Length - 1].row.ClearAllItems();
+            rowInfos[rowInfos.Length - 1].RemoveRow();
         }
 
         //Move down the row
@@ -459,9 +460,9 @@ public class GameplayRowManage : GameplayManagerBase
 
         float timer = 0f;
         float lerp = 0f;
-        while (timer < rowBackwardTime)
+        while (lerp < 1f)
         {
-            lerp = timer / rowBackwardTime;
+            lerp = Mathf.Clamp01(timer / rowBackwardTime);
             for (int i = 3; i < rowInfos.Length; i++)
             {
                 if (rowInfos[i].HasRow())

@@ -85,7 +85,8 @@ public class HelperLog : MonoBehaviour
         }
 
         // The builder only grows for as long as the app runs; nothing ever trims it.
-        builder.Append("<color=white>[").Append(System.DateTime.Now.ToString()).Append("]").Append(log).Append("</color>").AppendLine();
+        lock (builder)
+            builder.Append("<color=white>[").Append(System.DateTime.Now.ToString()).Append("]").Append(log).Append("</color>").AppendLine();
     }
 
     public void LogWarning(string log)
@@ -100,7 +101,8 @@ public class HelperLog : MonoBehaviour
             return;
         }
 
-        builder.Append("<color=yellow>[").Append(System.DateTime.Now.ToString()).Append("]").Append(log).Append("</color>").AppendLine();
+        lock (builder)
+            builder.Append("<color=yellow>[").Append(System.DateTime.Now.ToString()).Append("]").Append(log).Append("</color>").AppendLine();
     }
 
     public void LogError(string log, string extras = "")
@@ -115,7 +117,8 @@ public class HelperLog : MonoBehaviour
             return;
         }
 
-        builder.Append("<color=red>[").Append(System.DateTime.Now.ToString()).Append("]").Append(log).Append(" - e : ").Append(extras).Append("</color>").AppendLine();
+        lock (builder)
+            builder.Append("<color=red>[").Append(System.DateTime.Now.ToString()).Append("]").Append(log).Append(" - e : ").Append(extras).Append("</color>").AppendLine();
     }
 
     public void ShowLog(bool show)
@@ -136,7 +139,8 @@ public class HelperLog : MonoBehaviour
         {
             // The text is copied when the panel opens, so later entries appear only on the next
             // open.
-            logText.text = builder.ToString();
+            lock (builder)
+                logText.text = builder.ToString();
         }
     }
 }

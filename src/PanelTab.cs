@@ -50,8 +50,12 @@ public class PanelTab : Panel
             }
         }
 
+        if (tabSelects.Length > 0)
+        {
+            tabSelects[currentIndex].sprite = tabSelectOff;
+            tabSelects[defaultIndex].sprite = tabSelectOn;
+        }
         currentIndex = defaultIndex;
-        // The selection sprites are not updated here, unlike in PopupTab.
         tabs[currentIndex].Open();
     }
 

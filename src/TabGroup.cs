@@ -44,7 +44,11 @@ public class TabGroup : MonoBehaviour
             }
         }
 
-        // The selection sprites are not updated here.
+        if (tabSelects.Length > 0)
+        {
+            tabSelects[currentIndex].sprite = tabSelectOff;
+            tabSelects[defaultIndex].sprite = tabSelectOn;
+        }
         currentIndex = defaultIndex;
         tabs[currentIndex].Open();
     }

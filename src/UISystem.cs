@@ -337,9 +337,12 @@ public class UISystem : SingletonSystem<UISystem>
     {
         for (int i = 0; i < popups.Count; i++)
         {
-            // Closes every open popup of exactly type T without touching currentPopup.
+            // Closes every open popup of exactly type T; closing the current one clears
+            // currentPopup, as _ClosePopup does.
             if (typeof(T).Equals(popups[i].GetType()) && popups[i].isOpened)
             {
+                if (popups[i] == currentPopup)
+                    currentPopup = null;
                 popups[i].ForceClose();
             }
         }

@@ -48,7 +48,7 @@ public class GameJobTests
         Assert.Contains("Score \"210\"", end);
         Assert.Contains("Balls \"x5\"", end);
         Assert.NotNull(HostRun.Line(end, "On"));
-        Assert.Contains("Bomb sprite=bomb_h (-2.00, 3.56", end);
+        Assert.Contains("Bomb sprite=bomb_h (-2.00, 3.50", end);
         Assert.DoesNotContain("Brick_Square(Clone) (0.00,", end);
         Assert.DoesNotContain("item_laser_v", end);
         Assert.Single(end.Split('\n'), l => l.StartsWith("Ball(Clone)"));

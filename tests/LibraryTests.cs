@@ -245,6 +245,7 @@ public class LibraryTests
         TabGroup group = Make<TabGroup>("TabGroup");
         Page[] groupPages = Pages(group);
         Scenes.Set(group, "tabs", groupPages);
+        Scenes.Set(group, "tabSelects", new Image[0]);
         group.Init();
         Assert.False(groupPages[0].isActive);
         group.RefreshTab();
