@@ -47,12 +47,11 @@ public class Factory<T> : MonoBehaviour where T : FactoryInstance, new()
 
     private T InstantiateNewInstance(GameObject go)
     {
-        GameObject instance = Object.Instantiate(go) as GameObject;
+        GameObject instance = Object.Instantiate(go);
         if (root != null)
             instance.transform.SetParent(root);
 
-        T inst = instance.GetComponent<T>();
-        return inst;
+        return instance.GetComponent<T>();
     }
 
     public T GetInstance()

@@ -209,7 +209,7 @@ public class GameplayLine : GameplayManagerBase
         Gameplay_SampleBall.sample_time  =   realTime;
 
         // raycast 1
-        RaycastHit2D    hit =   Physics2D.CircleCast (currentPos, ballRadius, testDir, Mathf.Infinity, (int)ballCollisionLayer, 0f);
+        RaycastHit2D    hit =   Physics2D.CircleCast (currentPos, ballRadius, testDir, Mathf.Infinity, ballCollisionLayer, 0f);
 
         if (hit.collider != null)
         {

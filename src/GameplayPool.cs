@@ -41,7 +41,7 @@ public class GameplayPool : GameplayManagerBase
                 for (int j = 0; j < poolItemInfos[i].preloadedAmount; j++)
                 {
                     // Preloaded instances are recycled at once so they start available.
-                    GameObject obj = (GameObject)UnityEngine.Object.Instantiate(poolItemInfos[i].prefab);
+                    GameObject obj = UnityEngine.Object.Instantiate(poolItemInfos[i].prefab);
                     Gameplay_PoolObject po = obj.GetComponent<Gameplay_PoolObject>();
                     po.Init();
                     po.RecycleObject();
@@ -78,7 +78,7 @@ public class GameplayPool : GameplayManagerBase
 
             if (po == null)
             {
-                GameObject obj = (GameObject)UnityEngine.Object.Instantiate(poolItemInfos[poolIndex].prefab);
+                GameObject obj = UnityEngine.Object.Instantiate(poolItemInfos[poolIndex].prefab);
                 po = obj.GetComponent<T>();
                 po.Init();
                 poolList.Add(po);

@@ -17,7 +17,7 @@ namespace GoogleMobileAds.Android
 
 		public string ProductId {
 			get { 
-				return (string)purchase.Call<string>("getProductId");
+				return purchase.Call<string>("getProductId");
 			}
 		}
 
