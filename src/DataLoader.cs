@@ -43,13 +43,10 @@ public class DataLoader : MonoBehaviour
                 // The copies live under one persistent root so they survive scene loads.
                 GameObject dataRoot = new GameObject("Data Root");
                 DontDestroyOnLoad(dataRoot);
-                GameObject gameObject;
                 foreach (GameObject item in datas)
                 {
-
-                    gameObject = Instantiate(item, dataRoot.transform);
                     // Prefabs without a BaseDataDictionary add null.
-                    Datas.AddDict(gameObject.GetComponent<BaseDataDictionary>());
+                    Datas.AddDict(Instantiate(item, dataRoot.transform).GetComponent<BaseDataDictionary>());
                 }
             }
             else

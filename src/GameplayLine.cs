@@ -142,10 +142,7 @@ public class GameplayLine : GameplayManagerBase
     private Vector3 ClampLine (Vector3 position)
     {
         Vector3 from    =    (root.ObjectSpawner.headBall).transform.position;
-        // Already normalized, so magnitude is always 1.
         Vector3 lineV3  =   (position- from).normalized;
-
-        float magnitude = lineV3.magnitude;
 
         float angle =   0;
 
@@ -176,10 +173,7 @@ public class GameplayLine : GameplayManagerBase
 
     private bool AcceptAimPosition (Vector3 position)
     {
-        var min =   Min;
-        var max =   Max;
-
-        return position.y > min && position.y < max;
+        return position.y > Min && position.y < Max;
     }
 
     private bool AcceptShootPosition (Vector3 position)

@@ -154,17 +154,14 @@ public class GameplayManager : SingletonMono<GameplayManager>
 
     private void ResizeScreen()
     {
-        var camera = gameplayCamera;
-        float x = camera.aspect;
         // Only screens narrower than 18:32 (9:16) are resized, so the full field width stays
         // visible. Wider screens keep the size set in the scene.
-        if (camera.aspect < 18f / 32f)
+        if (gameplayCamera.aspect < 18f / 32f)
         {
-            float cachedEffectSize = camera.orthographicSize;
             // The visible width becomes 2 × expectedFieldWidth. For example, with
             // expectedFieldWidth 5 on 1080×2340, the size is 5 × 2340 / 1080 ≈ 10.83.
             float proportion = (expectedFieldWidth * Screen.height) / Screen.width;
-            camera.orthographicSize = proportion;
+            gameplayCamera.orthographicSize = proportion;
             // The UI camera gets the same size so UI placement matches the gameplay view.
             uiCamera.orthographicSize = proportion;
         }
@@ -173,13 +170,10 @@ public class GameplayManager : SingletonMono<GameplayManager>
     [ContextMenu("Resize Force")]
     private void ResizeScreenForce()
     {
-        var camera = gameplayCamera;
-        float x = camera.aspect;
-        float cachedEffectSize = camera.orthographicSize;
         // Editor helper that applies the narrow-screen formula as if the screen were 1080×1920,
         // whatever the real aspect.
         float proportion = (expectedFieldWidth * 1920f) / 1080f;
-        camera.orthographicSize = proportion;
+        gameplayCamera.orthographicSize = proportion;
         uiCamera.orthographicSize = proportion;
     }
 

@@ -239,7 +239,6 @@ public class GameplayObjectSpawner : GameplayManagerBase
 	            }
 	            // Any type not handled by the switch falls into the brick branch, so brick can be
 	            // null or the one from a previous column.
-	            int slotIndex = i;
 	            if (isItem)
 	            {
 	                item.SetInfo(poolObject, GetItemSprite(poolObject), row);
@@ -252,7 +251,7 @@ public class GameplayObjectSpawner : GameplayManagerBase
 	                brick.SetInfo(colorIndex, score, score, row);
 	                brick.SetColor(GetColorBasedOnScore(score));
 	                brick.SetBombType(bombType, GetBombSprite(bombType));
-	                row.SetObjectAtIndex(brick, slotIndex);
+	                row.SetObjectAtIndex(brick, i);
 	            }
 	        }
 	
@@ -405,8 +404,6 @@ public class GameplayObjectSpawner : GameplayManagerBase
 
         Vector3 flyForce = direction * ballFlyForce;
         Gameplay_Ball ball = null;
-        int ballCount = 0;
-        int ballPoint = 0;
 
         // The head ball is the first ball fired. Clearing headBall lets the first ball to stop
         // become the new head.
@@ -418,9 +415,8 @@ public class GameplayObjectSpawner : GameplayManagerBase
 
             scoreSpawn--;
 
-            ballPoint = 1;
             waitBallCount++;
-            ball.point = ballPoint;
+            ball.point = 1;
             ball.Spawn(spawnPosition);
             ball.FlyFree(flyForce);
             UISystem.GetPanel<PanelGameplay>().SetScoreSpawn(scoreSpawn);

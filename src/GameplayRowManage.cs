@@ -329,8 +329,7 @@ public class GameplayRowManage : GameplayManagerBase
                     //ignore all object in row which not a brick
                     if (rowObject != null && rowObject is Gameplay_Brick)
                     {
-                        Gameplay_Brick gameplay_Brick = rowObject as Gameplay_Brick;
-                        bAreas.Add(gameplay_Brick);
+                        bAreas.Add(rowObject as Gameplay_Brick);
                     }
                     indexInRow++;
                 }

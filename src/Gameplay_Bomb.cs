@@ -42,8 +42,7 @@ public class Gameplay_Bomb : Gameplay_PoolObject
         if (bombType == SquareBrickBombType.AREA)
         {
             areaBomb.gameObject.SetActiveSelf(true);
-            var pos = position;
-            areaBomb.position = pos;
+            areaBomb.position = position;
         }
 
         transform.position = Vector3.zero;

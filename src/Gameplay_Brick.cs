@@ -120,8 +120,7 @@ public class Gameplay_Brick : Gameplay_PoolObject, BallInteractionObject, RowObj
 
             if (bombType != SquareBrickBombType.NONE)
             {
-                Gameplay_Bomb gameplay_Bomb = GameplayManager.Instance.Pool.GetPoolObject<Gameplay_Bomb>(PoolObject.Bomb);
-                gameplay_Bomb.ShowBomb(transform.position, bombType);
+                GameplayManager.Instance.Pool.GetPoolObject<Gameplay_Bomb>(PoolObject.Bomb).ShowBomb(transform.position, bombType);
                 GameplayManager.Instance.SoundEffect.PlayEffect_BombBlast();
                 GameplayManager.Instance.RowManage.DestroyBrickWithBomb(bombType, row, index);
             }

@@ -34,8 +34,7 @@ public class Gameplay_Item : Gameplay_PoolObject, BallInteractionObject, RowObje
                 // clones never make more clones.
                 if (ball.IsClone == false && !affectedBalls.Contains(ball))
                 {
-                    Gameplay_Ball gameplay_Ball = GameplayManager.Instance.Pool.GetPoolObject<Gameplay_Ball>(PoolObject.Ball);
-                    gameplay_Ball.CloneBall(ball);
+                    GameplayManager.Instance.Pool.GetPoolObject<Gameplay_Ball>(PoolObject.Ball).CloneBall(ball);
                     affectedBalls.Add(ball);
                     GameplayManager.Instance.ObjectSpawner.AddWaitBall();
                 }
@@ -45,8 +44,7 @@ public class Gameplay_Item : Gameplay_PoolObject, BallInteractionObject, RowObje
                 break;
             case PoolObject.Item_Beam_1:
                 markAsRecycle = true;
-                Gameplay_Laser gameplay_Laser = GameplayManager.Instance.Pool.GetPoolObject<Gameplay_Laser>(PoolObject.Laser);
-                gameplay_Laser.ShowLaser(transform.position, LaserMode.HORIZONTAL);
+                GameplayManager.Instance.Pool.GetPoolObject<Gameplay_Laser>(PoolObject.Laser).ShowLaser(transform.position, LaserMode.HORIZONTAL);
                 // The index is read while the item still holds its slot. Every brick the laser
                 // crosses loses the hitting ball's point.
                 GameplayManager.Instance.RowManage.ReduceBrickPointWithLaser(LaserMode.HORIZONTAL, row, row.GetIndexOf(this), ball.point);
@@ -54,15 +52,13 @@ public class Gameplay_Item : Gameplay_PoolObject, BallInteractionObject, RowObje
                 break;
             case PoolObject.Item_Beam_2:
                 markAsRecycle = true;
-                Gameplay_Laser gameplay_Laser3 = GameplayManager.Instance.Pool.GetPoolObject<Gameplay_Laser>(PoolObject.Laser);
-                gameplay_Laser3.ShowLaser(transform.position, LaserMode.VERTICAL);
+                GameplayManager.Instance.Pool.GetPoolObject<Gameplay_Laser>(PoolObject.Laser).ShowLaser(transform.position, LaserMode.VERTICAL);
                 GameplayManager.Instance.RowManage.ReduceBrickPointWithLaser(LaserMode.VERTICAL, row, row.GetIndexOf(this), ball.point);
                 GameplayManager.Instance.SoundEffect.PlayEffect_Laser();
                 break;
             case PoolObject.Item_Beam_3:
                 markAsRecycle = true;
-                Gameplay_Laser gameplay_Laser2 = GameplayManager.Instance.Pool.GetPoolObject<Gameplay_Laser>(PoolObject.Laser);
-                gameplay_Laser2.ShowLaser(transform.position, LaserMode.BOTH);
+                GameplayManager.Instance.Pool.GetPoolObject<Gameplay_Laser>(PoolObject.Laser).ShowLaser(transform.position, LaserMode.BOTH);
                 GameplayManager.Instance.RowManage.ReduceBrickPointWithLaser(LaserMode.BOTH, row, row.GetIndexOf(this), ball.point);
                 GameplayManager.Instance.SoundEffect.PlayEffect_Laser();
                 break;

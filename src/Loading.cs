@@ -43,7 +43,6 @@ public class Loading : MonoBehaviour
         var color = Color.black;
         blackScreen.color = color;
         float timer = 0f;
-        var spd = fadeTime / fadeTime;
         // Alpha falls linearly; with fadeTime 2 and timer 0.5, alpha is 0.75. A fadeTime of 0
         // skips the loop.
         while (timer < fadeTime)

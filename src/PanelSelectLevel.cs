@@ -250,7 +250,6 @@ public class PanelSelectLevel : Panel
     void Update()
     {
         float newTarget = Mathf.Lerp(currentTarget, savedTarget, lerp);
-        float fastTarget = Mathf.Lerp(currentTarget, savedTarget, fastLerp);
 
         // The map is only relaid out until it reaches the target; within minDist it snaps there.
         if (currentTarget != savedTarget)
