@@ -101,8 +101,8 @@ public class GameplayMap : GameplayManagerBase
 
 	public void LoadMap()
 	{
-        int maxLvl = root.Save.level;
-        TextAsset mapdata = Resources.Load<TextAsset>(string.Format("Maps/mapdata{0}", maxLvl));
+        int level = root.Save.level;
+        TextAsset mapdata = Resources.Load<TextAsset>(string.Format("Maps/mapdata{0}", level));
 		// File format: type values, then '.', then score values, each comma-separated. A missing
 		// '.' makes layers[1] throw.
 		string[] layers = mapdata.text.Split('.');
@@ -125,7 +125,7 @@ public class GameplayMap : GameplayManagerBase
 		map.SetLayer(typeLayer_int, scoreLayer_int);
 
         // Levels 1–5 use fixed targets. Other levels derive the target from their block count.
-        switch (maxLvl)
+        switch (level)
         {
             case 1:
                 mapScore = 10;
@@ -170,11 +170,11 @@ public class GameplayMap : GameplayManagerBase
                 // 30 + 40 + 50 = 150. This matches the triangular growth of combo scoring with a
                 // base of 10.
                 int line = Mathf.FloorToInt((float)totalObj / 2) + 2;
-                int midScore = 10;
+                int baseScore = 10;
                 mapScore = 0;
                 for (int i = 0; i < line; i++)
                 {
-                    mapScore += midScore * (i + 1);
+                    mapScore += baseScore * (i + 1);
                 }
                 break;
         }
@@ -196,8 +196,8 @@ public class GameplayMap : GameplayManagerBase
 
 	public int GetStartingBallCount()
 	{
-        int maxLvl = root.Save.level;
+        int level = root.Save.level;
         // Levels are 1-based. A level beyond the file's line count throws.
-        return startingBalls[maxLvl - 1];
+        return startingBalls[level - 1];
     }
 }

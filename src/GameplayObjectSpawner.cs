@@ -265,7 +265,7 @@ public class GameplayObjectSpawner : GameplayManagerBase
     /// Random row builder driven by Config instead of the map. Each placement removes its slot, so
     /// positions never repeat within a row.
     /// </summary>
-    public void CreateNewRow1()
+    public void CreateRandomRow()
     {
         Gameplay_Row row = root.Pool.GetPoolObject<Gameplay_Row>(PoolObject.Row);
         root.RowManage.AddRow(row);
@@ -548,7 +548,7 @@ public class GameplayObjectSpawner : GameplayManagerBase
         return blockColorPorpotions[mColor].color;
     }
 
-    public Color GetColorBasedOnScore1(int score)
+    public Color GetColorBasedOnScoreEvenly(int score)
     {
         int gameScore = root.CurrentHighestScore;
         if (gameScore == 0)

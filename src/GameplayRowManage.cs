@@ -117,10 +117,10 @@ public class GameplayRowManage : GameplayManagerBase
                 {
                     if (row.Objects[j] is Gameplay_Brick)
                     {
-                        var brickA = (Gameplay_Brick)row.Objects[j];
-                        if (brickA.CurrentPoint > point)
+                        var brick = (Gameplay_Brick)row.Objects[j];
+                        if (brick.CurrentPoint > point)
                         {
-                            point = brickA.CurrentPoint;
+                            point = brick.CurrentPoint;
                         }
                     }
                 }
@@ -144,8 +144,8 @@ public class GameplayRowManage : GameplayManagerBase
                 {
                     if (row.Objects[j] is Gameplay_Brick)
                     {
-                        var brickA = (Gameplay_Brick)row.Objects[j];
-                        brickA.SetColor(spawner.GetColorBasedOnScore(brickA.CurrentPoint));
+                        var brick = (Gameplay_Brick)row.Objects[j];
+                        brick.SetColor(spawner.GetColorBasedOnScore(brick.CurrentPoint));
                     }
                 }
             }
@@ -564,13 +564,13 @@ public class GameplayRowManage : GameplayManagerBase
         string idStr = PlayerPrefs.GetString(PrefKey.SAVED_ROW);
         if (!string.IsNullOrEmpty(idStr))
         {
-            string[] rowses = idStr.Split('#');
+            string[] savedRows = idStr.Split('#');
             // row[] objId
             int rid = 0;
-            foreach (string rows in rowses)
+            foreach (string savedRow in savedRows)
             {
                 //skip if this row is empty
-                if (string.IsNullOrEmpty(rows) == true)
+                if (string.IsNullOrEmpty(savedRow) == true)
                 {
                     // An empty segment leaves the slot empty, keeping the later rows at their
                     // saved indices.
@@ -578,15 +578,15 @@ public class GameplayRowManage : GameplayManagerBase
                     rid++;
                     continue;
                 }
-                string[] objs = rows.Split(';');
+                string[] objs = savedRow.Split(';');
                 //for each object in each row
                 // ;: separator
                 int objId = 0;
                 Gameplay_Row newRow = root.Pool.GetPoolObject<Gameplay_Row>(PoolObject.Row);
-                foreach (string oid in objs)
+                foreach (string savedObject in objs)
                 {
-                    string[] idAndColor = oid.Split(',');
-                    int id = int.Parse(idAndColor[0]);
+                    string[] fields = savedObject.Split(',');
+                    int id = int.Parse(fields[0]);
                     //Dont spawn object if id < 0
                     if (id >= 0)
                     {
@@ -597,12 +597,12 @@ public class GameplayRowManage : GameplayManagerBase
                         RowObject rowObj = obj as RowObject;
                         if (obj is Gameplay_Brick)
                         {
-                            //load color id, current point and far point
-                            int color = int.Parse(idAndColor[1]);
-                            int point = int.Parse(idAndColor[2]);
-                            int farPoint = int.Parse(idAndColor[3]);
-                            SquareBrickBombType squareBrickBombType = (SquareBrickBombType)int.Parse(idAndColor[4]);
-                            (obj as Gameplay_Brick).SetInfo(color, point, farPoint, newRow);
+                            //load color id, current point and base point
+                            int color = int.Parse(fields[1]);
+                            int point = int.Parse(fields[2]);
+                            int basePoint = int.Parse(fields[3]);
+                            SquareBrickBombType squareBrickBombType = (SquareBrickBombType)int.Parse(fields[4]);
+                            (obj as Gameplay_Brick).SetInfo(color, point, basePoint, newRow);
                             (obj as Gameplay_Brick).SetBombType(squareBrickBombType, root.ObjectSpawner.GetBombSprite(squareBrickBombType));
                             (obj as Gameplay_Brick).SetColor(root.ObjectSpawner.GetColorBasedOnScore(point));
                         }

@@ -18,7 +18,7 @@ public class Gameplay_Ball : Gameplay_PoolObject {
     private TrailRenderer trail;
     private Collider2D col;
 
-    private Vector3 v3;
+    private Vector3 homeTarget;
     private SpriteRenderer sr;
 
     private bool isComingHome;
@@ -116,7 +116,7 @@ public class Gameplay_Ball : Gameplay_PoolObject {
         // Physics is off so that only MoveTowards in Update moves the ball home.
         StopBall();
         isComingHome = true;
-        v3 = target;
+        homeTarget = target;
         homeFlySpeed = speed;
     }
 
@@ -140,10 +140,10 @@ public class Gameplay_Ball : Gameplay_PoolObject {
             return;
 
         var pos = tf.position;
-        pos = Vector3.MoveTowards(pos, v3, homeFlySpeed * Time.deltaTime);
+        pos = Vector3.MoveTowards(pos, homeTarget, homeFlySpeed * Time.deltaTime);
         tf.position = pos;
         // MoveTowards never overshoots, so with a positive speed this is always reached.
-        if (Vector3.Distance(pos, v3) < 0.1f)
+        if (Vector3.Distance(pos, homeTarget) < 0.1f)
             RecycleObject();
     }
 

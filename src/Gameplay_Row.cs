@@ -69,20 +69,20 @@ public class Gameplay_Row : Gameplay_PoolObject
 
     public void RepositionObjects ()
     {
-        Vector3 tempV3 =   new Vector3 (0, 0, 0);
+        Vector3 localPos =   new Vector3 (0, 0, 0);
         float   gap =   SingletonMono<GameplayManager>.Instance.RowManage.rowSpacing.x;
 
         // for x position
-        tempV3.x = -(objects.Length - 1) * 0.5f - (gap - 1) *4;
+        localPos.x = -(objects.Length - 1) * 0.5f - (gap - 1) *4;
 
         for (int i = 0; i < objects.Length; i++)
         {
             // only update objects !null
             if (objects[i] != null)
-                objects[i].SetLocalPosition (tempV3);
+                objects[i].SetLocalPosition (localPos);
 
             // Empty slots still advance x, so each object keeps its column position.
-            tempV3.x += gap;
+            localPos.x += gap;
         }
     }
 

@@ -58,7 +58,7 @@ public class PanelSelectLevel : Panel
     /// </summary>
     public override void OnPostInit()
     {
-        float ratio = mapItemDist;
+        float baseItemDist = mapItemDist;
         float screenRatio = 1280 * Screen.width / (float)Screen.height;
         mapItemDist = screenRatio * mapItemDist / 720;
 
@@ -66,7 +66,7 @@ public class PanelSelectLevel : Panel
         Debug.Log(mapItemDist);
         Debug.Log(root.sizeDelta.x);
 
-        float scaleMultipler = mapItemDist / ratio;
+        float scaleMultipler = mapItemDist / baseItemDist;
 
         float newScale = 100 * scaleMultipler;
 

@@ -24,11 +24,11 @@ public class PopupContinue : AnimatedPopup {
     /// <summary>
     /// Set only after a successful video; OnPreClose uses it to pick continue over the lose result.
     /// </summary>
-    private bool flag = false;
+    private bool isVideoWatched = false;
 
     protected override void OnPostShow()
     {
-        flag = false;
+        isVideoWatched = false;
         isShowing = true;
         Analytics.CustomEvent("game_out_of_move");
         Analytics.CustomEvent("game_out_of_move_level", new Dictionary<string, object>()
@@ -76,7 +76,7 @@ public class PopupContinue : AnimatedPopup {
 
     protected override void OnPreClose()
     {
-        if (!flag)
+        if (!isVideoWatched)
         {
             UISystem.ShowPopup<PopupEnd>().ShowResult(false, SingletonMono<GameplayManager>.Instance.GetStar());
             SingletonMono<GameplayManager>.Instance.SoundEffect.PlayEffect_EndGameShowAds();
@@ -100,7 +100,7 @@ public class PopupContinue : AnimatedPopup {
 
         if (isSuccess)
         {
-            flag = true;
+            isVideoWatched = true;
         }
         Close();
         isShowing = false;       

@@ -292,24 +292,24 @@ public class UISystem : SingletonSystem<UISystem>
     /// <summary>
     /// Passing true hides the current panel and shared UI; false shows them again.
     /// </summary>
-    private void _TemporaryActivePanel(bool active)
+    private void _TemporaryHidePanel(bool hide)
     {
         if (currentPanel != null)
         {
-            currentPanel.gameObject.SetActiveSelf(!active);
+            currentPanel.gameObject.SetActiveSelf(!hide);
             
         }
 
         if(shared != null)
         {
-            shared.gameObject.SetActiveSelf(!active);
+            shared.gameObject.SetActiveSelf(!hide);
 
         }
     }
 
-    public static void TemporaryHidePanel(bool active)
+    public static void TemporaryHidePanel(bool hide)
     {
-        Instance._TemporaryActivePanel(active);
+        Instance._TemporaryHidePanel(hide);
     }
 
     public static T ShowPopup<T>() where T : Popup
