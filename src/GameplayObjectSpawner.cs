@@ -163,7 +163,7 @@ public class GameplayObjectSpawner : GameplayManagerBase
 	            int type = map.GetTypeLayerInfo(i, rowIndex);
 	            int score = map.GetScoreLayerInfo(i, rowIndex);
 	            // Type 0 leaves the column empty.
-	            if (type == 0)
+	            if ((MapTileType)type == MapTileType.EMPTY)
 	                continue;
 	
 	            MapTileType objType = ((MapTileType)type);

@@ -328,7 +328,7 @@ public class LibraryTests
         GoogleMobileAds.Api.ICustomInAppPurchase purchase = (GoogleMobileAds.Api.ICustomInAppPurchase)Activator.CreateInstance(wrapper, java);
         purchase.RecordResolution(GoogleMobileAds.Api.PurchaseResolutionType.Invalid);
         Assert.Equal("coins", purchase.ProductId);
-        Assert.Equal(2, java.Call<int>("getResolution"));
+        Assert.Equal((int)GoogleMobileAds.Api.PurchaseResolutionType.Invalid, java.Call<int>("getResolution"));
     }
 
     #endregion
