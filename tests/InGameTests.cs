@@ -20,13 +20,13 @@ public class InGameTests
             started = true;
             Scenes.Register();
             SceneManager.LoadScene(0);
-            Frames(4);
+            Wait(4);
         }
         UISystem.OpenPanel<PanelGameplay>();
-        Frames(1.5f);
+        Wait(1.5f);
     }
 
-    static void Frames(float seconds)
+    static void Wait(float seconds)
     {
         for (int i = 0; i < seconds * 60; i++)
         {
@@ -61,7 +61,7 @@ public class InGameTests
         effects.PlayEffect_BrickBounce();
         Assert.Equal(2, Playing("laser").Count);
         Assert.Single(Playing("brick_bounce"));
-        Frames(0.5f);
+        Wait(0.5f);
         Assert.Empty(Playing("laser"));
 
         SoundSystem.soundEffects.Toggle();
@@ -175,11 +175,11 @@ public class InGameTests
     {
         PlaySavedBoard("2,0,5,5,0");
         GameplayManager.Instance.Shoot(new Vector3(1, 1, 0));
-        Frames(8);
+        Wait(8);
         float bottom = Rows().Last().transform.position.y;
 
         GameplayManager.Instance.ObjectSpawner.ReduceWaitBall();
-        Frames(1);
+        Wait(1);
 
         Assert.Equal(bottom, Rows().Last().transform.position.y);
     }

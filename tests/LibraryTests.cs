@@ -81,7 +81,7 @@ public class LibraryTests
         }
     }
 
-    class Behaviour : DataUnitGeneric
+    class GenericUnit : DataUnitGeneric
     {
     }
 
@@ -106,11 +106,11 @@ public class LibraryTests
         Assert.Equal("c", collection.Get("c").CodeId);
         Assert.Null(collection.Get(4));
 
-        BaseDataDictionaryGeneric<Behaviour> generic = Make<BaseDataDictionaryGeneric<Behaviour>>("Generic");
-        Behaviour unit = Make<Behaviour>("Unit");
+        BaseDataDictionaryGeneric<GenericUnit> generic = Make<BaseDataDictionaryGeneric<GenericUnit>>("Generic");
+        GenericUnit unit = Make<GenericUnit>("Unit");
         unit.id = 5;
         unit.codeId = "e";
-        generic.Datas = new List<Behaviour> { unit };
+        generic.Datas = new List<GenericUnit> { unit };
         Assert.Same(unit, generic.Get("e"));
         Assert.Null(generic.Get(6));
     }
