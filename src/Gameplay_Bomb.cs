@@ -65,7 +65,7 @@ public class Gameplay_Bomb : Gameplay_PoolObject
 		yield return Yielder.waitForEndOfFrame;		
 		// Clip length over speed gives real seconds, less the frame already spent; for example,
 		// 1.2 s at speed 2 gives 0.6 s.
-		var time = anim.GetCurrentAnimatorStateInfo(0).length * 1f / anim.speed - Time.deltaTime;
+		var time = anim.GetCurrentAnimatorStateInfo(0).length / anim.speed - Time.deltaTime;
 		yield return Yielder.GetTimeYielder(time);
         RecycleObject();
     }

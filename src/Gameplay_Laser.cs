@@ -75,7 +75,7 @@ public class Gameplay_Laser : Gameplay_PoolObject
 
         // Reads the length one frame after Play, once the Animator reports the new state; dividing
         // by speed gives real seconds, and one frame is taken off for the frame already waited.
-        float time  = anim.GetCurrentAnimatorStateInfo(0).length * 1 / anim.speed - Time.deltaTime;
+        float time  = anim.GetCurrentAnimatorStateInfo(0).length / anim.speed - Time.deltaTime;
 
         yield return EUtils.Yielder.GetTimeYielder(time);
 
